@@ -23,6 +23,10 @@ namespace RtgsFileProcessor
                 throw;
             }
 
+            // The log writers marshal through the window handle, so it is made before the
+            // startup lines are written.
+            CreateHandle();
+
             // Logging is configured from a file in the working directory, so the app must be
             // started from the folder holding log4net.config.
             log4net.Config.XmlConfigurator.Configure(new FileInfo("log4net.config"));

@@ -113,8 +113,8 @@ namespace RtgsFileProcessor.Process
                     if (ProcessConstants.LogDetails)
                         WriteLog($"Working with {file}", 0);
 
-                    var fileName = file.Substring(file.LastIndexOf('\\') + 1);
-                    var filePath = file.Substring(0, file.LastIndexOf('\\'));
+                    var fileName = Path.GetFileName(file);
+                    var filePath = Path.GetDirectoryName(file);
 
                     var backupPath = Path.Combine(ProcessConstants.InwardPathBackup, DateTime.Now.ToString("yyyy-MM-dd"));
                     bool success = false;
@@ -150,7 +150,7 @@ namespace RtgsFileProcessor.Process
                     {
                         if (type == MsgType.ack_nak)
                         {
-                            message = ProcessAckNak.Parse(xmlText);
+                            message = xmlText.Contains("<Category>") ? ProcessAckNak.ParseNotification(xmlText) : ProcessAckNak.Parse(xmlText);
                         }
                         else if (type == MsgType.camt998)
                         {

@@ -3,8 +3,12 @@ namespace RtgsFileProcessor.Process
     using Core.DAL.Repo;
     using Core.Utilities;
     using RtgsFileProcessor.Util;
+    using Core.i20022.ack_nak;
     using System;
+    using System.IO;
     using System.Linq;
+    using System.Xml;
+    using System.Xml.Serialization;
 
     public partial class ProcessAckNak
     {
@@ -13,7 +17,7 @@ namespace RtgsFileProcessor.Process
         /// Dispatches ack/nak/val/commandcompleted notices by category and property, both compared
         /// case-insensitively. Unknown values throw, and ParseDocuments logs the exception.
         /// </summary>
-        public static string Parse(string xmlText)
+        public static string ParseNotification(string xmlText)
         {
 
             #region XML Parse
@@ -109,6 +113,32 @@ namespace RtgsFileProcessor.Process
                 default:
                     throw new Exception("Invalid category '" + xmlDoc.Category + "'");
             }
+        }
+
+        /// <summary>
+        /// Reads a notice; the file's text is kept with it for IsExist.
+        /// </summary>
+        private static ack_nak Deserialize(string xmlText)
+        {
+            var ser = new XmlSerializer(typeof(ack_nak));
+            using (var r = new StringReader(xmlText))
+            using (var xr = XmlReader.Create(r, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
+            {
+                var notice = (ack_nak)ser.Deserialize(xr);
+                notice.Text = xmlText;
+                return notice;
+            }
+        }
+
+        /// <summary>
+        /// Runs onFound when the notice's text holds both the command marker and the text looked
+        /// for; otherwise the notice is only reported.
+        /// </summary>
+        private static string IsExist(ack_nak notice, string marker, string text, Func<string> onFound)
+        {
+            if (notice.Text.Contains(marker) && notice.Text.Contains(text))
+                return onFound();
+            return "Nak Received for " + notice.Property + " (sent " + notice.OriginalMessageType + " with msgId: " + notice.OriginalMessageId + ")";
         }
 
     }

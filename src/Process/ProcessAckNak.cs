@@ -12,7 +12,7 @@ namespace RtgsFileProcessor.Process
     /// Applies an ACK/NAK to the inward request record. If no such record exists, it applies it to
     /// the outward transaction with the same reference.
     /// </summary>
-    public class ProcessAckNak
+    public partial class ProcessAckNak
     {
         public static string Parse(string xmlDocumentText)
         {

@@ -6,7 +6,6 @@ using Core.i20022.pacs00400104;
 using Core.Mailer;
 using Core.Utilities;
 using RtgsFileProcessor.Util;
-using T24Adapter.ForSigns.Client;
 
 namespace RtgsFileProcessor.Process
 {

@@ -7,7 +7,6 @@ using Core.i20022.pacs00800104;
 using Core.Mailer;
 using Core.Utilities;
 using RtgsFileProcessor.Util;
-using T24Adapter.ForSigns.Client;
 using Branch = Core.DAL.EFTModel.Branch;
 
 namespace RtgsFileProcessor.Process

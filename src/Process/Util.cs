@@ -10,8 +10,6 @@ namespace RtgsFileProcessor.Process
     using Core.Mailer;
     using Core.Utilities;
     using Core.Builder;
-    using Core.i20022.camt05800104;
-    using Core.DAL.EFTModel.CustomModels;
     using RtgsFileProcessor.Util;
 
     public class Util

@@ -10,8 +10,7 @@ namespace RtgsFileProcessor.Util
         #region backupfolder
         /// <summary>
         /// Subfolders created under each day's backup folder. Duplicate entries are harmless
-        /// because existing folders are skipped. "others " and "others\\Error " contain trailing
-        /// spaces in their names as written.
+        /// because existing folders are skipped.
         /// </summary>
         private static string[] folders = new string[]
              {
@@ -28,7 +27,7 @@ namespace RtgsFileProcessor.Util
                      "camt052",
                      "camt053",                 
                      "camt998",
-                    "others ",
+                    "others",
                 "camt054_Cr",
                      "camt054_Dr",
                      "pacs008\\Error",
@@ -45,7 +44,7 @@ namespace RtgsFileProcessor.Util
                      "camt052\\Error",
                      "camt053\\Error",                      
                      "camt998\\Error",
-                    "others\\Error ",
+                    "others\\Error",
                 "camt054_Cr\\Error",
                      "camt054_Dr\\Error",
              };

@@ -1,0 +1,10 @@
+namespace Core.Mailer
+{
+    public enum MailingType
+    {
+        InwardReturn,
+        InwardCreditConfirm,
+        EntrySuccessSender,
+        ForwardReceiver
+    }
+}
