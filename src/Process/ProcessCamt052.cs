@@ -159,9 +159,9 @@ namespace RtgsFileProcessor.Process
                     {
                         // Without a CLBD balance, the account balance is set to 0.
                         ar.UpdateBalance(acId, balCLBD == null ? 0 : (decimal)balCLBD, String.Empty, DateTime.Now);
-                        if (mr.IsError)
+                        if (ar.IsError)
                         {
-                            msg += "Balance Update Error for: " + acId + " : " + mr.Message + "\r\n";
+                            msg += "Balance Update Error for: " + acId + " : " + ar.Message + "\r\n";
                         }
                         else
                         {
