@@ -67,9 +67,11 @@ def ft_input(q):
     except InvalidOperation:
         return err("AMT", "Invalid amount %s" % q.get("amount", ""))
     with lock:
+        # A posting to an unknown account is refused, not an error of the gateway: the
+        # program dishonours the item (status -1), while an error token means BridgeError.
         for n in (dr, cr):
             if n not in accounts:
-                return err("AC01", "Account not found: %s" % n)
+                return "%s/%s/-1,Account not found: %s" % (req, req, n)
         if dr == cr:
             return err("AC02", "Debit and credit account are the same")
         ccy = q.get("debitCurrency", "")

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using RtgsFileProcessor.Util;
 using Xunit;
@@ -26,15 +25,15 @@ namespace RtgsFileProcessor.Tests
         [Fact]
         public void WindowOpensWithBackupFoldersParkingAccountsAndDecryptedPasswords()
         {
-            using (var form = Open())
+            using (var form = TestEnvironment.OpenForm())
             {
                 var today = Path.Combine(ProcessConstants.InwardPathBackup, DateTime.Now.ToString("yyyy-MM-dd"));
                 Assert.True(Directory.Exists(Path.Combine(today, "pacs008", "Error")));
                 Assert.True(Directory.Exists(Path.Combine(today, "others", "Error")));
-                Assert.True(Control<Button>(form, "buttonSigner").Enabled);
-                Assert.True(Control<Button>(form, "buttonDownloader").Visible);
-                Assert.True(Control<Button>(form, "buttonSms").Visible);
-                var log = Control<TextBox>(form, "textBoxSignerLog").Text;
+                Assert.True(TestEnvironment.Control<Button>(form, "buttonSigner").Enabled);
+                Assert.True(TestEnvironment.Control<Button>(form, "buttonDownloader").Visible);
+                Assert.True(TestEnvironment.Control<Button>(form, "buttonSms").Visible);
+                var log = TestEnvironment.Control<TextBox>(form, "textBoxSignerLog").Text;
                 Assert.Contains("BD0010001: BDT1050000001", log);
                 Assert.Contains("Other: BDT1050000001", log);
                 Assert.Equal("inputer-pass", ProcessConstants.T_Inputer_Password);
@@ -50,30 +49,16 @@ namespace RtgsFileProcessor.Tests
             ProcessConstants.ShowDownload = "0";
             TestEnvironment.Execute("UPDATE EFTSetting SET Value = 'not base64' WHERE Name = 'CBSInputerPass'");
             TestEnvironment.Execute("DELETE FROM EFTSetting WHERE Name = 'CBSAuthorizerPass'");
-            using (var form = Open())
+            using (var form = TestEnvironment.OpenForm())
             {
-                Assert.False(Control<Button>(form, "buttonSigner").Enabled);
-                Assert.Contains("Directory Creation Failed!", Control<TextBox>(form, "textBoxSignerLog").Text);
-                Assert.False(Control<Button>(form, "buttonDownloader").Visible);
-                Assert.False(Control<Button>(form, "buttonSms").Visible);
+                Assert.False(TestEnvironment.Control<Button>(form, "buttonSigner").Enabled);
+                Assert.Contains("Directory Creation Failed!", TestEnvironment.Control<TextBox>(form, "textBoxSignerLog").Text);
+                Assert.False(TestEnvironment.Control<Button>(form, "buttonDownloader").Visible);
+                Assert.False(TestEnvironment.Control<Button>(form, "buttonSms").Visible);
                 Assert.Equal("", ProcessConstants.T_Inputer_Password);
                 Assert.Equal("", ProcessConstants.T_Authorizer_Password);
             }
             File.Delete(blocker);
-        }
-
-        private static SigningProcessForm Open()
-        {
-            var form = new SigningProcessForm();
-            form.Show();
-            for (var i = 0; i < 20; i++)
-                Application.DoEvents();
-            return form;
-        }
-
-        private static T Control<T>(Form form, string name)
-        {
-            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
     }
 }
