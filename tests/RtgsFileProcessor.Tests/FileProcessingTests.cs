@@ -225,6 +225,15 @@ namespace RtgsFileProcessor.Tests
 
             TestEnvironment.Execute("UPDATE EdrIn SET ItemType = 3 WHERE TransactionId = 'DD0001'");
             Assert.Equal("Duplicate Direct Debit with TxId: DD0001", Parse(unknown, out isError));
+
+            TestEnvironment.Execute("UPDATE EdrIn SET ItemType = 4 WHERE TransactionId = 'DD0001'");
+            Assert.Equal("Debit Confirmation Inserted for: DD0001", Parse(unknown, out isError));
+            Assert.Equal(1L, Db("SELECT count(*) FROM EdrIn c JOIN EdrIn p ON c.ParentId = p.EdrInId WHERE p.ItemType = 4 AND c.ItemType = 51"));
+
+            TestEnvironment.Execute("INSERT INTO EdrIn (ItemType, Status, TransactionId, InstructionId, Amount, SettlementDate, CreationDate) VALUES (2, 1, 'RT0001', 'INSRT0001', 10, current_date, now())");
+            TestEnvironment.Execute("INSERT INTO EdrIn (ItemType, Status, TransactionId, Amount, SettlementDate, CreationDate, ParentId) SELECT 2, 1, 'RTC0001', 10, current_date, now(), EdrInId FROM EdrIn WHERE TransactionId = 'RT0001'");
+            Assert.StartsWith("Inward Item Id", Parse(TestEnvironment.Sample("camt054_dr.xml").Replace("OUT0006", "RT0001"), out isError));
+            Assert.Equal("6|7", Db("SELECT p.Status || '|' || c.Status FROM EdrIn c JOIN EdrIn p ON c.ParentId = p.EdrInId WHERE p.ItemType = 2"));
         }
 
         [Fact]
