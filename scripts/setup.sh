@@ -25,5 +25,5 @@ if [ -z "$(psql_pg "-c \"SELECT 1 FROM pg_database WHERE datname='rtgs'\"")" ]; 
     PGPASSWORD=rtgs psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U rtgs -d rtgs -f "$ROOT/db/schema.sql" -f "$ROOT/db/seed.sql"
 fi
 
-mkdir -p /tmp/rtgs/inward /tmp/rtgs/backup /tmp/rtgs/outward/complete /tmp/rtgs/stp /tmp/rtgs/ftp/inbox /tmp/rtgs/ftp/complete /tmp/rtgs/mail
+mkdir -p /tmp/rtgs/inward /tmp/rtgs/backup /tmp/rtgs/outward/complete /tmp/rtgs/stp /tmp/rtgs/ftp/inbox /tmp/rtgs/ftp/complete
 touch /tmp/rtgs/stp/stp.log
