@@ -1,6 +1,4 @@
 using System;
-using Core.DAL.Repo;
-using RtgsFileProcessor.Parser;
 using RtgsFileProcessor.Process;
 using RtgsFileProcessor.Util;
 using Xunit;
@@ -23,13 +21,6 @@ namespace RtgsFileProcessor.Tests
         public void Dispose()
         {
             ProcessConstants.CbsName = cbsName;
-        }
-
-        private static string Parse(string text, out bool isError)
-        {
-            var parser = new XmlParser();
-            parser.Parse(text, new BranchRepo().GetBankDetail()[ProcessConstants.OwnBankCode], out isError);
-            return parser.Message;
         }
 
         private static object Db(string sql, params object[] values)
@@ -79,15 +70,15 @@ namespace RtgsFileProcessor.Tests
         public void Pacs008IsStoredOnceAndOldItemsAreRejected()
         {
             bool isError;
-            Assert.Equal("Inward Item TX0008 Inserted\r\n", Parse(TestEnvironment.Sample("pacs008.xml"), out isError));
+            Assert.Equal("Inward Item TX0008 Inserted\r\n", TestEnvironment.Parse(TestEnvironment.Sample("pacs008.xml"), out isError));
             Assert.False(isError);
             Assert.Equal("1051000000011|Alice Rahman|1500.00|120|120270002|Invoice 42", Db("SELECT ReceiverAccount || '|' || ReceiverName || '|' || Amount || '|' || OtherBank || '|' || OtherRtNo || '|' || Purpose FROM EdrIn WHERE TransactionId = 'TX0008'"));
 
-            Assert.StartsWith("Credit Confirmation Not Found/ Duplicate", Parse(TestEnvironment.Sample("pacs008.xml"), out isError));
+            Assert.StartsWith("Credit Confirmation Not Found/ Duplicate", TestEnvironment.Parse(TestEnvironment.Sample("pacs008.xml"), out isError));
             Assert.True(isError);
 
             var old = TestEnvironment.Sample("pacs008.xml").Replace(DateTime.Now.ToString("yyyy-MM-dd") + "<", "2020-01-02<");
-            Assert.Equal("Old Item: Date:02-01-2020\r\n", Parse(old, out isError));
+            Assert.Equal("Old Item: Date:02-01-2020\r\n", TestEnvironment.Parse(old, out isError));
             Assert.True(isError);
             Assert.Equal(1L, Db("SELECT count(*) FROM EdrIn"));
         }
@@ -96,11 +87,11 @@ namespace RtgsFileProcessor.Tests
         public void CreditConfirmationFromCamt054IsCompletedByPacs008()
         {
             bool isError;
-            Assert.Equal("Credit Confirmation Inserted for: TX0008", Parse(TestEnvironment.Sample("camt054_cr.xml"), out isError));
+            Assert.Equal("Credit Confirmation Inserted for: TX0008", TestEnvironment.Parse(TestEnvironment.Sample("camt054_cr.xml"), out isError));
             Assert.Equal(50, Db("SELECT ItemType FROM EdrIn WHERE TransactionId = 'TX0008'"));
-            Assert.Equal("Item copy has already been received", Parse(TestEnvironment.Sample("camt054_cr.xml"), out isError));
+            Assert.Equal("Item copy has already been received", TestEnvironment.Parse(TestEnvironment.Sample("camt054_cr.xml"), out isError));
 
-            Assert.Equal("Inward Item TX0008 Completed its Confirmation\r\n", Parse(TestEnvironment.Sample("pacs008.xml"), out isError));
+            Assert.Equal("Inward Item TX0008 Completed its Confirmation\r\n", TestEnvironment.Parse(TestEnvironment.Sample("pacs008.xml"), out isError));
             Assert.False(isError);
             Assert.Equal("1|0|1051000000011", Db("SELECT count(*) || '|' || max(ItemType) || '|' || max(ReceiverAccount) FROM EdrIn"));
         }
@@ -109,23 +100,23 @@ namespace RtgsFileProcessor.Tests
         public void Pacs009NetSettlementReturnAndCreditConfirmation()
         {
             bool isError;
-            Assert.Equal("Inward Item TX0009N Inserted", Parse(TestEnvironment.Sample("pacs009_ncls.xml"), out isError));
+            Assert.Equal("Inward Item TX0009N Inserted", TestEnvironment.Parse(TestEnvironment.Sample("pacs009_ncls.xml"), out isError));
             Assert.Equal("500.00|001|0105BDT0001|Central Bank Net Settlement", Db("SELECT Amount || '|' || OtherBank || '|' || ReceiverAccount || '|' || Purpose FROM EdrIn WHERE TransactionId = 'TX0009N'"));
-            Assert.Equal("Cr/Dr Confirmation Not Found/ Duplicate", Parse(TestEnvironment.Sample("pacs009_ncls.xml"), out isError));
+            Assert.Equal("Cr/Dr Confirmation Not Found/ Duplicate", TestEnvironment.Parse(TestEnvironment.Sample("pacs009_ncls.xml"), out isError));
             Assert.True(isError);
 
             var debit = TestEnvironment.Sample("pacs009_ncls.xml").Replace("TX0009N", "TX0009D").Replace("<BICFI>CBBKBDDH", "<BICFI>TMPBDDH").Replace("<BICFI>NWFCBDDH", "<BICFI>CBBKBDDH").Replace("<BICFI>TMPBDDH", "<BICFI>NWFCBDDH");
-            Parse(debit, out isError);
+            TestEnvironment.Parse(debit, out isError);
             Assert.Equal("-500.00|0001BDT0001", Db("SELECT Amount || '|' || ReceiverAccount FROM EdrIn WHERE TransactionId = 'TX0009D'"));
 
             TestEnvironment.InsertOutward("OUT0001");
-            Assert.Equal("Inward Return RET0009R Inserted for Outward Item OUT0001", Parse(TestEnvironment.Sample("pacs009_retn.xml"), out isError));
+            Assert.Equal("Inward Return RET0009R Inserted for Outward Item OUT0001", TestEnvironment.Parse(TestEnvironment.Sample("pacs009_retn.xml"), out isError));
             Assert.Equal("AC04|Contoso Bank|1051000000011|2500.00", Db("SELECT StatusCode || '|' || StatusReason || '|' || ReceiverAccount || '|' || Amount FROM EdrOut WHERE TransactionId = 'RET0009R' AND ItemType = 2"));
-            Assert.Equal("Return Tx Id Not Found", Parse(TestEnvironment.Sample("pacs009_retn.xml").Replace("/RETURN/RET0009R", "/RETURN"), out isError));
+            Assert.Equal("Return Tx Id Not Found", TestEnvironment.Parse(TestEnvironment.Sample("pacs009_retn.xml").Replace("/RETURN/RET0009R", "/RETURN"), out isError));
 
-            Assert.Equal("Inward Item TX0009C Inserted", Parse(TestEnvironment.Sample("pacs009_cr.xml"), out isError));
+            Assert.Equal("Inward Item TX0009C Inserted", TestEnvironment.Parse(TestEnvironment.Sample("pacs009_cr.xml"), out isError));
             Assert.Equal("0011|Interbank funding|120270002", Db("SELECT ServiceLevel || '|' || Purpose || '|' || OtherRtNo FROM EdrIn WHERE TransactionId = 'TX0009C'"));
-            Assert.Equal("Credit Confirmation Not Found/ Duplicate", Parse(TestEnvironment.Sample("pacs009_cr.xml"), out isError));
+            Assert.Equal("Credit Confirmation Not Found/ Duplicate", TestEnvironment.Parse(TestEnvironment.Sample("pacs009_cr.xml"), out isError));
         }
 
         [Fact]
@@ -133,16 +124,16 @@ namespace RtgsFileProcessor.Tests
         {
             bool isError;
             TestEnvironment.InsertOutward("OUT0001");
-            Assert.Equal("Outward Item OUT0001 Updated to Rejected :: ", Parse(TestEnvironment.Sample("pacs002.xml"), out isError));
+            Assert.Equal("Outward Item OUT0001 Updated to Rejected :: ", TestEnvironment.Parse(TestEnvironment.Sample("pacs002.xml"), out isError));
             Assert.Equal("8|AC01|Incorrect account number", Db("SELECT Status || '|' || StatusCode || '|' || StatusReason FROM EdrOut WHERE TransactionId = 'OUT0001'"));
 
             TestEnvironment.Execute("INSERT INTO EdrIn (ItemType, Status, TransactionId, Amount, SettlementDate, CreationDate) VALUES (0, 1, 'IN0001', 10, current_date, now())");
             TestEnvironment.Execute("INSERT INTO EdrIn (ItemType, Status, TransactionId, Amount, SettlementDate, CreationDate, ParentId) SELECT 2, 1, 'RETOUT0001', 10, current_date, now(), EdrInId FROM EdrIn WHERE TransactionId = 'IN0001'");
-            Assert.Equal("Outward Return of IN0001 Updated to Rejected :: ", Parse(TestEnvironment.Sample("pacs002.xml").Replace("OUT0001", "IN0001"), out isError));
+            Assert.Equal("Outward Return of IN0001 Updated to Rejected :: ", TestEnvironment.Parse(TestEnvironment.Sample("pacs002.xml").Replace("OUT0001", "IN0001"), out isError));
             Assert.False(isError);
             Assert.Equal(3, Db("SELECT Status FROM EdrIn WHERE TransactionId = 'RETOUT0001'"));
 
-            Assert.StartsWith("Item Not Found: Outward Return of NONE", Parse(TestEnvironment.Sample("pacs002.xml").Replace("OUT0001", "NONE"), out isError));
+            Assert.StartsWith("Item Not Found: Outward Return of NONE", TestEnvironment.Parse(TestEnvironment.Sample("pacs002.xml").Replace("OUT0001", "NONE"), out isError));
             Assert.True(isError);
         }
 
@@ -151,14 +142,14 @@ namespace RtgsFileProcessor.Tests
         {
             bool isError;
             TestEnvironment.InsertOutward("OUT0002");
-            Assert.Equal("Inward Return RTR0004 Inserted for Outward Item OUT0002", Parse(TestEnvironment.Sample("pacs004.xml"), out isError));
+            Assert.Equal("Inward Return RTR0004 Inserted for Outward Item OUT0002", TestEnvironment.Parse(TestEnvironment.Sample("pacs004.xml"), out isError));
             Assert.Equal("AC04|Closed Account Number|Rent December|1051000000011", Db("SELECT StatusCode || '|' || StatusReason || '|' || RemittanceInfo || '|' || ReceiverAccount FROM EdrOut WHERE TransactionId = 'RTR0004'"));
 
             var withText = TestEnvironment.Sample("pacs004.xml").Replace("RTR0004", "RTR0005").Replace("</Rsn>", "</Rsn><AddtlInf>Account closed by customer</AddtlInf>");
-            Parse(withText, out isError);
+            TestEnvironment.Parse(withText, out isError);
             Assert.Equal("Account closed by customer", Db("SELECT StatusReason FROM EdrOut WHERE TransactionId = 'RTR0005'"));
 
-            Assert.StartsWith("System.Exception: Item Not Found: Original Outward Item NONE", Parse(TestEnvironment.Sample("pacs004.xml").Replace("OUT0002", "NONE"), out isError));
+            Assert.StartsWith("System.Exception: Item Not Found: Original Outward Item NONE", TestEnvironment.Parse(TestEnvironment.Sample("pacs004.xml").Replace("OUT0002", "NONE"), out isError));
             Assert.True(isError);
         }
 
@@ -174,19 +165,19 @@ namespace RtgsFileProcessor.Tests
         {
             bool isError;
             TestEnvironment.InsertOutward("OUT0004");
-            Assert.Equal("Status Report: Outward Item OUT0004 Updated to AcceptedSettlementCompleted", Parse(TestEnvironment.Sample("camt006.xml"), out isError));
+            Assert.Equal("Status Report: Outward Item OUT0004 Updated to AcceptedSettlementCompleted", TestEnvironment.Parse(TestEnvironment.Sample("camt006.xml"), out isError));
             Assert.Equal("6|ACSC|NARR", Db("SELECT Status || '|' || StatusCode || '|' || StatusReason FROM EdrOut WHERE TransactionId = 'OUT0004'"));
-            Assert.StartsWith("System.Exception: Item Not Found", Parse(TestEnvironment.Sample("camt006.xml").Replace("OUT0004", "NONE"), out isError));
+            Assert.StartsWith("System.Exception: Item Not Found", TestEnvironment.Parse(TestEnvironment.Sample("camt006.xml").Replace("OUT0004", "NONE"), out isError));
         }
 
         [Fact]
         public void Camt025ErrcMarksTheOutwardItemError()
         {
             bool isError;
-            Assert.Equal("Not Outward Item Response (camt.025)", Parse(TestEnvironment.Sample("camt025.xml"), out isError));
+            Assert.Equal("Not Outward Item Response (camt.025)", TestEnvironment.Parse(TestEnvironment.Sample("camt025.xml"), out isError));
             TestEnvironment.InsertOutward("OUT0005");
-            Assert.Equal("Response Status is 'OK'", Parse(TestEnvironment.Sample("camt025.xml").Replace("ERRC", "ACPT"), out isError));
-            Assert.Equal("Outward Item OUT0005 Updated to Error", Parse(TestEnvironment.Sample("camt025.xml"), out isError));
+            Assert.Equal("Response Status is 'OK'", TestEnvironment.Parse(TestEnvironment.Sample("camt025.xml").Replace("ERRC", "ACPT"), out isError));
+            Assert.Equal("Outward Item OUT0005 Updated to Error", TestEnvironment.Parse(TestEnvironment.Sample("camt025.xml"), out isError));
             Assert.Equal("13|ERRC|Invalid settlement account", Db("SELECT Status || '|' || StatusCode || '|' || StatusReason FROM EdrOut WHERE TransactionId = 'OUT0005'"));
         }
 
@@ -194,11 +185,11 @@ namespace RtgsFileProcessor.Tests
         public void Camt052StoresTheReportThenTheClosingBalance()
         {
             bool isError;
-            Assert.Equal("Settlement Report Inserted & Balance Updated for: 0105BDT0001\r\n", Parse(TestEnvironment.Sample("camt052.xml"), out isError));
+            Assert.Equal("Settlement Report Inserted & Balance Updated for: 0105BDT0001\r\n", TestEnvironment.Parse(TestEnvironment.Sample("camt052.xml"), out isError));
             Assert.Equal("52|4321.00|1000.00|50.00|3400.00|3|1", Db("SELECT SeqNum || '|' || AmountCLBD || '|' || AmountOPBD || '|' || AmountRESV || '|' || CrAmount || '|' || CrCount || '|' || DrCount FROM BankAccountBalance052"));
             Assert.Equal(4321.00m, Db("SELECT Balance FROM BankAccount WHERE Number = '0105BDT0001'"));
 
-            var unknown = Parse(TestEnvironment.Sample("camt052.xml").Replace("0105BDT0001", "0999BDT0001"), out isError);
+            var unknown = TestEnvironment.Parse(TestEnvironment.Sample("camt052.xml").Replace("0105BDT0001", "0999BDT0001"), out isError);
             Assert.Equal("Balance Update Error for: 0999BDT0001 : Item Not Found: Account 0999BDT0001\r\n", unknown);
         }
 
@@ -206,7 +197,7 @@ namespace RtgsFileProcessor.Tests
         public void Camt053StoresStatementBalancesAndEntries()
         {
             bool isError;
-            Assert.Equal("Settlement Report Inserted for: 0105BDT0001\r\n", Parse(TestEnvironment.Sample("camt053.xml"), out isError));
+            Assert.Equal("Settlement Report Inserted for: 0105BDT0001\r\n", TestEnvironment.Parse(TestEnvironment.Sample("camt053.xml"), out isError));
             Assert.Equal("STMT1|1|5000.00|4900.00|4000.00|false|10.00", Db("SELECT StatementId || '|' || PageNo || '|' || AmountCLAV || '|' || AmountCLBD || '|' || AmountPRCD || '|' || TypePRCD || '|' || AmountRESV FROM BankAccountBalance"));
             Assert.Equal("TX0008 true PACS008,TX0053B false PACS009", Db("SELECT string_agg(TxId || ' ' || DrCr || ' ' || TxCode, ',' ORDER BY Id) FROM BankAccountEntry"));
         }
@@ -216,23 +207,23 @@ namespace RtgsFileProcessor.Tests
         {
             bool isError;
             TestEnvironment.InsertOutward("OUT0006");
-            Assert.Equal("Outward Item OUT0006 Updated to SuccessConfirmationReceived", Parse(TestEnvironment.Sample("camt054_dr.xml"), out isError));
+            Assert.Equal("Outward Item OUT0006 Updated to SuccessConfirmationReceived", TestEnvironment.Parse(TestEnvironment.Sample("camt054_dr.xml"), out isError));
             Assert.Equal(7, Db("SELECT Status FROM EdrOut WHERE TransactionId = 'OUT0006'"));
 
             var unknown = TestEnvironment.Sample("camt054_dr.xml").Replace("OUT0006", "DD0001");
-            Assert.Equal("Debit Confirmation Inserted for: DD0001", Parse(unknown, out isError));
+            Assert.Equal("Debit Confirmation Inserted for: DD0001", TestEnvironment.Parse(unknown, out isError));
             Assert.Equal("51|120|0105BDT0001", Db("SELECT ItemType || '|' || OtherBank || '|' || SenderAccount FROM EdrIn WHERE TransactionId = 'DD0001'"));
 
             TestEnvironment.Execute("UPDATE EdrIn SET ItemType = 3 WHERE TransactionId = 'DD0001'");
-            Assert.Equal("Duplicate Direct Debit with TxId: DD0001", Parse(unknown, out isError));
+            Assert.Equal("Duplicate Direct Debit with TxId: DD0001", TestEnvironment.Parse(unknown, out isError));
 
             TestEnvironment.Execute("UPDATE EdrIn SET ItemType = 4 WHERE TransactionId = 'DD0001'");
-            Assert.Equal("Debit Confirmation Inserted for: DD0001", Parse(unknown, out isError));
+            Assert.Equal("Debit Confirmation Inserted for: DD0001", TestEnvironment.Parse(unknown, out isError));
             Assert.Equal(1L, Db("SELECT count(*) FROM EdrIn c JOIN EdrIn p ON c.ParentId = p.EdrInId WHERE p.ItemType = 4 AND c.ItemType = 51"));
 
             TestEnvironment.Execute("INSERT INTO EdrIn (ItemType, Status, TransactionId, InstructionId, Amount, SettlementDate, CreationDate) VALUES (2, 1, 'RT0001', 'INSRT0001', 10, current_date, now())");
             TestEnvironment.Execute("INSERT INTO EdrIn (ItemType, Status, TransactionId, Amount, SettlementDate, CreationDate, ParentId) SELECT 2, 1, 'RTC0001', 10, current_date, now(), EdrInId FROM EdrIn WHERE TransactionId = 'RT0001'");
-            Assert.StartsWith("Inward Item Id", Parse(TestEnvironment.Sample("camt054_dr.xml").Replace("OUT0006", "RT0001"), out isError));
+            Assert.StartsWith("Inward Item Id", TestEnvironment.Parse(TestEnvironment.Sample("camt054_dr.xml").Replace("OUT0006", "RT0001"), out isError));
             Assert.Equal("6|7", Db("SELECT p.Status || '|' || c.Status FROM EdrIn c JOIN EdrIn p ON c.ParentId = p.EdrInId WHERE p.ItemType = 2"));
         }
 

@@ -146,6 +146,7 @@ namespace RtgsFileProcessor.Tests
         {
             var stpLog = System.Configuration.ConfigurationManager.AppSettings["StpLogFile"];
             var output = System.Configuration.ConfigurationManager.AppSettings["StpLogParsingOutput"];
+            File.Delete(output);
             File.WriteAllLines(stpLog, new[] { "10:00:01|session,reConnectRetries=3", "10:00:02|heartbeat", "10:00:05|session,connect SUCCEEDED" });
 
             Click("btnLogParse");

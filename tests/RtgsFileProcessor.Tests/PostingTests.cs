@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Core.DAL.Repo;
-using RtgsFileProcessor.Parser;
 using RtgsFileProcessor.Util;
 using Xunit;
 
@@ -28,13 +26,6 @@ namespace RtgsFileProcessor.Tests
             ProcessConstants.T_FTUrl = ftUrl;
         }
 
-        private static string Parse(string sample, out bool isError)
-        {
-            var parser = new XmlParser();
-            parser.Parse(sample, new BranchRepo().GetBankDetail()[ProcessConstants.OwnBankCode], out isError);
-            return parser.Message;
-        }
-
         private static decimal Balance(string account)
         {
             return decimal.Parse(T24.GetAccount(account).Balance);
@@ -52,7 +43,7 @@ namespace RtgsFileProcessor.Tests
             var parking = Balance("BDT1050000001");
             var mails = MailsTo("alice@example.com");
             bool isError;
-            var message = Parse(TestEnvironment.Sample("pacs008.xml"), out isError);
+            var message = TestEnvironment.Parse(TestEnvironment.Sample("pacs008.xml"), out isError);
             Assert.StartsWith("Inward Item TX0008 Inserted with T24 Transaction:FT", message);
             Assert.False(isError);
             Assert.Equal(before + 1500, Balance("1051000000011"));
@@ -68,15 +59,15 @@ namespace RtgsFileProcessor.Tests
         {
             bool isError;
             var unknown = TestEnvironment.Sample("pacs008.xml").Replace("1051000000011", "1059999999999");
-            Assert.EndsWith("Inward Item TX0008 Inserted and Marked as dishonored\r\n", Parse(unknown, out isError));
+            Assert.EndsWith("Inward Item TX0008 Inserted and Marked as dishonored\r\n", TestEnvironment.Parse(unknown, out isError));
             Assert.Equal("9|AC01", TestEnvironment.Scalar("SELECT Status || '|' || ReturnCode FROM EdrIn WHERE TransactionId = 'TX0008'"));
 
             ProcessConstants.T_FTUrl = "http://127.0.0.1:1/t24/ft";
-            Parse(TestEnvironment.Sample("pacs008.xml").Replace("TX0008", "TX0018"), out isError);
+            TestEnvironment.Parse(TestEnvironment.Sample("pacs008.xml").Replace("TX0008", "TX0018"), out isError);
             Assert.StartsWith("8|BridgeError", (string)TestEnvironment.Scalar("SELECT Status || '|' || Remarks FROM EdrIn WHERE TransactionId = 'TX0018'"));
 
             TestEnvironment.InsertOutward("OUT0002");
-            Assert.Contains("and Marked as OutItemStatus.BridgeError", Parse(TestEnvironment.Sample("pacs004.xml"), out isError));
+            Assert.Contains("and Marked as OutItemStatus.BridgeError", TestEnvironment.Parse(TestEnvironment.Sample("pacs004.xml"), out isError));
             Assert.Equal(14, TestEnvironment.Scalar("SELECT Status FROM EdrOut WHERE TransactionId = 'RTR0004'"));
         }
 
@@ -87,7 +78,7 @@ namespace RtgsFileProcessor.Tests
             var before = Balance("1051000000011");
             var mails = MailsTo("alice@example.com");
             bool isError;
-            var message = Parse(TestEnvironment.Sample("pacs004.xml"), out isError);
+            var message = TestEnvironment.Parse(TestEnvironment.Sample("pacs004.xml"), out isError);
             Assert.Contains(":: Inward Return RTR0004 Inserted for Outward Item OUT0002 with T24 Transaction:FT", message);
             Assert.Equal(before + 2500, Balance("1051000000011"));
             Assert.StartsWith("FT", (string)TestEnvironment.Scalar("SELECT CbsTxIdParking FROM EdrOut WHERE TransactionId = 'RTR0004'"));
@@ -104,14 +95,14 @@ namespace RtgsFileProcessor.Tests
             var sender = MailsTo("alice@example.com");
             var receiver = MailsTo("contoso.customer@example.com");
             bool isError;
-            Assert.Equal("Outward Item OUT0006 Updated to SuccessConfirmationReceived. SMS OK", Parse(TestEnvironment.Sample("camt054_dr.xml"), out isError));
+            Assert.Equal("Outward Item OUT0006 Updated to SuccessConfirmationReceived. SMS OK", TestEnvironment.Parse(TestEnvironment.Sample("camt054_dr.xml"), out isError));
             Assert.Equal(7, TestEnvironment.Scalar("SELECT Status FROM EdrOut WHERE TransactionId = 'OUT0006'"));
             Assert.StartsWith("01711000011|Your A/C *********0011 is debited BDT 2500 on", (string)TestEnvironment.Scalar("SELECT Receiver || '|' || Text FROM Sm"));
             Assert.Equal(sender + 1, MailsTo("alice@example.com"));
             Assert.Equal(receiver + 1, MailsTo("contoso.customer@example.com"));
 
             TestEnvironment.InsertOutward("OUT0016", categoryPurpose: "060");
-            Assert.Equal("Outward Item OUT0016 Updated to SuccessConfirmationReceived. SMS Not needed", Parse(TestEnvironment.Sample("camt054_dr.xml").Replace("OUT0006", "OUT0016"), out isError));
+            Assert.Equal("Outward Item OUT0016 Updated to SuccessConfirmationReceived. SMS Not needed", TestEnvironment.Parse(TestEnvironment.Sample("camt054_dr.xml").Replace("OUT0006", "OUT0016"), out isError));
             Assert.Equal(1L, TestEnvironment.Scalar("SELECT count(*) FROM Sm"));
         }
     }
