@@ -249,6 +249,9 @@ namespace RtgsFileProcessor
 
             if (dialogResult == DialogResult.Yes)
             {
+                // Mono's NotifyIcon does not join its container, so dispose it here; left to the
+                // finalizer, removing the tray icon hangs and the process never ends.
+                notifyIcon2.Dispose();
                 return;
             }
             else if (dialogResult == DialogResult.No)
