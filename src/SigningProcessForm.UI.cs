@@ -32,17 +32,22 @@ namespace RtgsFileProcessor
             }
         }
 
+        private Thread signerThread, downloaderThread, smsThread, logParsingThread;
+
         /// <summary>
         /// The flag is set before the thread starts so the worker sees it as running from its first
         /// check, and it is cleared again if the thread cannot be created. Stopping only clears the
-        /// flag; the worker is expected to poll it and exit on its own.
+        /// flag; the worker is expected to poll it and exit on its own. A worker that has not yet
+        /// seen a stop runs on under the flag set again, so no second worker is started; one that
+        /// is already ending is given a moment to end.
         /// </summary>
         public bool StartSigner()
         {
             ProcessConstants.SignerFlag = true;
+            if (signerThread != null && !signerThread.Join(100)) return true;
             try
             {
-                Thread _thread = new Thread(new ParserProcess(this).RunProcess);
+                Thread _thread = signerThread = new Thread(new ParserProcess(this).RunProcess);
                 // Background threads do not keep the process alive, so closing the form ends any
                 // running job.
                 _thread.IsBackground = true;
@@ -65,9 +70,10 @@ namespace RtgsFileProcessor
         public bool StartDownloader()
         {
             ProcessConstants.DownloaderFlag = true;
+            if (downloaderThread != null && !downloaderThread.Join(100)) return true;
             try
             {
-                Thread _thread = new Thread(new DownloadProcess(this).RunProcess);
+                Thread _thread = downloaderThread = new Thread(new DownloadProcess(this).RunProcess);
                 _thread.IsBackground = true;
                 _thread.Start();
                 return true;
@@ -88,9 +94,10 @@ namespace RtgsFileProcessor
         public bool StartSms()
         {
             ProcessConstants.SmsFlag = true;
+            if (smsThread != null && !smsThread.Join(100)) return true;
             try
             {
-                Thread _thread = new Thread(new SmsProcess(this).RunProcess);
+                Thread _thread = smsThread = new Thread(new SmsProcess(this).RunProcess);
                 _thread.IsBackground = true;
                 _thread.Start();
                 return true;
@@ -111,9 +118,10 @@ namespace RtgsFileProcessor
         public bool StartLogParsing()
         {
             ProcessConstants.LogParseFlag = true;
+            if (logParsingThread != null && !logParsingThread.Join(100)) return true;
             try
             {
-                Thread _thread = new Thread(new StpLogParsingProcess(this).RunProcess);
+                Thread _thread = logParsingThread = new Thread(new StpLogParsingProcess(this).RunProcess);
                 _thread.IsBackground = true;
                 _thread.Start();
                 return true;

@@ -51,10 +51,10 @@ namespace RtgsFileProcessor
             if (String.IsNullOrWhiteSpace(ProcessConstants.ShowDownload) || !ProcessConstants.ShowDownload.Equals("1"))
             {
                 buttonDownloader.Visible = false;
-                tabControl1.TabPages[DownloaderTabIndex].Visible = false;
+                tabControl1.TabPages.Remove(tabPage1);
 
                 buttonSms.Visible = false;
-                tabControl1.TabPages[SmsTabIndex].Visible = false;
+                tabControl1.TabPages.Remove(tabPageSms);
             }
 
             WriteSignerLog("BD0010001: " + ProcessConstants.GetHoParkingAcc("BDT", "BD0010001"));

@@ -10,7 +10,7 @@ Balances live in memory and start from the CSV on every run.
 import argparse, csv, datetime, os, re, sys, threading
 from decimal import Decimal, InvalidOperation
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
-from urllib.parse import parse_qs, unquote, urlsplit
+from urllib.parse import parse_qs, urlsplit
 
 LOGIN_ID, PASSWORD = "rtgsapi", "api-pass"
 INPUTER_RSS, AUTHORIZER_RSS = "inputer-pass", "authorizer-pass"
@@ -130,8 +130,6 @@ def sms(q):
     if not mobile:
         return err("MOB", "No mobile")
     text = q.get("txt", "")
-    if re.search(r"%[0-9A-Fa-f]{2}", text):
-        text = unquote(text)    # T24.cs escapes the text once more before WebClient encodes it
     with lock:
         counters["sms"] += 1
         rid = "SMS%06d" % counters["sms"]

@@ -44,8 +44,8 @@ namespace RtgsFileProcessor.Process
         {
             try
             {
-                maxFile = Convert.ToInt32(maxStr);
                 form = _form;
+                maxFile = Convert.ToInt32(maxStr);
                 // Any failure in this block leaves an empty bank list rather than null.
                 bankList = new BranchRepo().GetBankDetail();
             }
@@ -131,8 +131,9 @@ namespace RtgsFileProcessor.Process
                     }
                     catch (Exception ex)
                     {
-                        // Any exception ends this pass, and the remaining files wait for the next
-                        // interval.
+                        // Any exception is logged and ends this pass, and the remaining files wait
+                        // for the next interval.
+                        WriteLog("Downloader: " + serverFileName + " :: " + ex.FullExceptionMessage(), 1);
                         return;
                     }
                 }

@@ -32,7 +32,7 @@ namespace RtgsFileProcessor.Process
         }
 
         public static readonly log4net.ILog Logger = log4net.LogManager.GetLogger(typeof(ParserProcess));
-        private static string maxStr = ConfigurationManager.AppSettings["maxfile"];
+        private static string maxStr = ConfigurationManager.AppSettings["maxfile"] ?? "5";
         private static int IntervalSecond = Convert.ToInt32(ConfigurationManager.AppSettings["Interval"]);
         private static string OutwardPath = ConfigurationManager.AppSettings["OutwardPath"];
         private static string InwardPathAck = ConfigurationManager.AppSettings["InwardPathAck"];
@@ -77,12 +77,13 @@ namespace RtgsFileProcessor.Process
         {
             try
             {
-                maxFile = Convert.ToInt32(maxStr);
                 form = _form;
+                maxFile = Convert.ToInt32(maxStr);
                 bankList = new BranchRepo().GetBankDetail();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                WriteLog("ParserProcess: " + ex.FullExceptionMessage(), 1);
                 bankList = new Dictionary<string, BankDetail>();
             }
         }

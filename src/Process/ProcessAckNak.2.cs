@@ -96,9 +96,9 @@ namespace RtgsFileProcessor.Process
                         if (string.IsNullOrEmpty(xmlDoc.RbacValidity))
                             throw new Exception("RBAC Validity not found");
 
-                        // Parsing only validates the format, with a 12-hour hour field; a bad
+                        // Parsing only validates the format, with a 24-hour hour field; a bad
                         // value throws before the row is inserted.
-                        var rbacValidity = DateTime.ParseExact(xmlDoc.RbacValidity, "yyyy-MM-dd hh:mm:ss", null);
+                        var rbacValidity = DateTime.ParseExact(xmlDoc.RbacValidity, "yyyy-MM-dd HH:mm:ss", null);
 
                         ackNakRepo.Insert(xmlDoc, "0");
                         if (ackNakRepo.IsError) throw new Exception(ackNakRepo.Message);

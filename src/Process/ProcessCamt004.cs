@@ -15,7 +15,7 @@ namespace RtgsFileProcessor.Process
         {
             // Every space is removed as well, so the patterns match with no whitespace between
             // tags. Values lose any inner spaces too.
-            xml = xml.Replace("\r\n", "").Replace("\t", "").Replace(" ", "");
+            xml = xml.Replace("\r\n", "").Replace("\n", "").Replace("\t", "").Replace(" ", "");
             AccountRepository ar = new AccountRepository();
             Regex regAcc = new Regex("<AcctId><Othr><Id>(.|\\r\\n)*?</Id>");
             Regex regTp = new Regex("<Acct><Tp><Cd>(.|\\r\\n)*?</Cd>");

@@ -157,8 +157,9 @@ namespace RtgsFileProcessor.Process
                     }
                     else
                     {
-                        // Without a CLBD balance, the account balance is set to 0.
-                        ar.UpdateBalance(acId, balCLBD == null ? 0 : (decimal)balCLBD, String.Empty, DateTime.Now);
+                        // Without a CLBD balance, the account balance is set to 0; a debit CLBD
+                        // is stored as a negative balance.
+                        ar.UpdateBalance(acId, balCLBD == null ? 0 : (balCLBDType ? (decimal)balCLBD : -(decimal)balCLBD), String.Empty, DateTime.Now);
                         if (ar.IsError)
                         {
                             msg += "Balance Update Error for: " + acId + " : " + ar.Message + "\r\n";

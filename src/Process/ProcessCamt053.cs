@@ -111,7 +111,7 @@ namespace RtgsFileProcessor.Process
                         string TxId = "N/A", EndToEndId = "N/A", InstrId="N/A", AccSvcRef="N/A";
                         // Only the first detail's first transaction gives the references. When no
                         // references are present they stay "N/A".
-                        if (ent.NtryDtls.Count() > 0 && ent.NtryDtls[0].TxDtls[0] != null && ent.NtryDtls[0].TxDtls[0].Refs!=null)
+                        if (ent.NtryDtls?.FirstOrDefault()?.TxDtls?.FirstOrDefault() != null && ent.NtryDtls[0].TxDtls[0].Refs!=null)
                         {
                             var refs = ent.NtryDtls[0].TxDtls[0].Refs;
                             TxId = refs.TxId;

@@ -21,7 +21,7 @@ namespace RtgsFileProcessor.Process
             if (doc2.BkToCstmrDbtCdtNtfctn.Ntfctn.Count() < 1) throw new Exception("Ntfctn not found");
             var ntfctns = doc2.BkToCstmrDbtCdtNtfctn.Ntfctn.ToList();
             foreach (var item in ntfctns)
-                response += PeocessNotification(item, doc2);
+                response += (response.Length > 0 ? " :: " : "") + PeocessNotification(item, doc2);
 
             return response;
         }

@@ -23,7 +23,7 @@ namespace RtgsFileProcessor.Process
                 // The Ref pattern allows line breaks inside it, and the CR and LF characters are
                 // removed from the value afterwards.
                 Regex regRefId = new Regex("<Rltd>(.|\\n|\\r)*?<Ref(.|\\n|\\r)*?Ref>");
-                Regex regTxt = new Regex("<Text(.|\\r\\n)*?Text>");
+                Regex regTxt = new Regex("<Text(.|\\n|\\r)*?Text>");
                 string refId = "NotFound";
                 string txt = "N/A";
                 Match match = regRefId.Match(xml);

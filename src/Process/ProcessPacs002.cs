@@ -58,9 +58,8 @@ namespace RtgsFileProcessor.Process
                 }
                 var reasonCode = "n/a";
                 var reasonName = "n/a";
-                // Reads StsRsnInf[0] without a count check, so an empty reason list throws here;
-                // otherwise "n/a" stays when no reason is given.
-                if (doc.FIToFIPmtStsRpt.OrgnlGrpInfAndSts.StsRsnInf[0] != null)
+                // "n/a" stays when no reason is given.
+                if (doc.FIToFIPmtStsRpt.OrgnlGrpInfAndSts.StsRsnInf?.FirstOrDefault() != null)
                 {
                     reasonCode = doc.FIToFIPmtStsRpt.OrgnlGrpInfAndSts.StsRsnInf[0].Rsn.Item;
                     if (doc.FIToFIPmtStsRpt.OrgnlGrpInfAndSts.StsRsnInf[0].AddtlInf != null && doc.FIToFIPmtStsRpt.OrgnlGrpInfAndSts.StsRsnInf[0].AddtlInf.Any())

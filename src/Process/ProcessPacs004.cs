@@ -87,7 +87,7 @@ namespace RtgsFileProcessor.Process
             if (extraData != null)
                 repo.AddOrUpdateEroutExtraData(child.EdrOutId, extraData.SenderEmail, extraData.ReceiverEmail);
             var inserted = false;
-            var transMessage = T24.ProcessInwardReturn(child, repo, reason, acRepository, b.ShortName, ob.BranchName, out inserted);
+            var transMessage = T24.ProcessInwardReturn(child, repo, reason, acRepository, b.ShortName, ob != null ? ob.BranchName : "", out inserted);
             // The notice goes out only when T24 reports a posting and the original item exists,
             // because its fields fill the mail.
             if (inserted && original != null)

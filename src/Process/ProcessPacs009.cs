@@ -77,7 +77,7 @@ namespace RtgsFileProcessor.Process
                     ib.DB = outw.DB;
                     BranchRepo branchRepo = new BranchRepo { DB = ib.DB };
                     Core.DAL.EFTModel.Branch own_branch = branchRepo.GetDefaultBranch(ProcessConstants.OwnBankCode);
-                    EdrIn in_item = ib.GetEdrInByTxIdAndDate(txa.PmtId.TxId, txa.IntrBkSttlmDt);
+                    EdrIn in_item = ib.GetEdrInByTxIdAndDate(txa.PmtId.TxId ?? Core.Utilities.Constants.NotProvided, txa.IntrBkSttlmDt);
                     // A row already stored under this transaction id and date counts as a
                     // duplicate unless it is a VAT or customs payment.
                     if (in_item != null)
@@ -106,12 +106,12 @@ namespace RtgsFileProcessor.Process
             }
             else
             {
-                // Only the first transaction is read on this path. An empty list throws before the
-                // try and is not caught here.
-                CreditTransferTransaction8 tx = doc.FICdtTrf.CdtTrfTxInf[0];
                 //if reversal
                 try
                 {
+                    // Only the first transaction is read on this path. An empty list throws and
+                    // is caught below like any other error.
+                    CreditTransferTransaction8 tx = doc.FICdtTrf.CdtTrfTxInf[0];
                     if (tx.PmtTpInf.LclInstrm.Item.Equals("RTGS_RETN"))
                     {
                         if (tx.InstrForNxtAgt == null)

@@ -90,9 +90,9 @@ namespace RtgsFileProcessor.Util
                     webClient.QueryString.Add("mobile", mobileNo);
                     webClient.QueryString.Add("user", ProcessConstants.T_LoginIdSms);
                     webClient.QueryString.Add("pass", ProcessConstants.T_PasswordSms);
-                    // The text is escaped here, and WebClient encodes the query value again when
-                    // it builds the URL.
-                    webClient.QueryString.Add("txt", Uri.EscapeUriString(text));
+                    // The text is escaped here, '&' and '#' included, as WebClient puts the query
+                    // values into the URL as they are.
+                    webClient.QueryString.Add("txt", Uri.EscapeDataString(text));
 
                     var result = webClient.DownloadString(ProcessConstants.T_SmsUrl);
 

@@ -57,10 +57,12 @@ namespace RtgsFileProcessor.Tests
 
             Assert.Equal("", ProcessAckNak.ParseNotification(TestEnvironment.Sample("notice_val.xml")));
             Assert.Equal("2026-12-31 11:59:59", Db("SELECT RbacValidity FROM AckNak WHERE Category = 'val'"));
-            Assert.Throws<FormatException>(() => ProcessAckNak.ParseNotification(TestEnvironment.Sample("notice_val.xml").Replace("11:59:59", "23:59:59")));
+            Assert.Equal("", ProcessAckNak.ParseNotification(TestEnvironment.Sample("notice_val.xml").Replace("11:59:59", "23:59:59")));
+            Assert.Equal(1L, Db("SELECT count(*) FROM AckNak WHERE RbacValidity = '2026-12-31 23:59:59'"));
+            Assert.Throws<FormatException>(() => ProcessAckNak.ParseNotification(TestEnvironment.Sample("notice_val.xml").Replace("11:59:59", "11.59")));
 
             Assert.Equal("Control Command Completed Notification Received", ProcessAckNak.ParseNotification(TestEnvironment.Sample("notice_done.xml")));
-            Assert.Equal(3L, Db("SELECT count(*) FROM AckNak"));
+            Assert.Equal(4L, Db("SELECT count(*) FROM AckNak"));
 
             Assert.Equal("Invalid category 'other'", Assert.Throws<Exception>(() => ProcessAckNak.ParseNotification(TestEnvironment.Sample("notice_done.xml").Replace(">commandcompleted<", ">other<"))).Message);
             Assert.Equal("Invalid Property", Assert.Throws<Exception>(() => ProcessAckNak.ParseNotification(control.Replace(">Control Command</Property>", ">Other</Property>"))).Message);
@@ -104,6 +106,9 @@ namespace RtgsFileProcessor.Tests
             Assert.Equal("500.00|001|0105BDT0001|Central Bank Net Settlement", Db("SELECT Amount || '|' || OtherBank || '|' || ReceiverAccount || '|' || Purpose FROM EdrIn WHERE TransactionId = 'TX0009N'"));
             Assert.Equal("Cr/Dr Confirmation Not Found/ Duplicate", TestEnvironment.Parse(TestEnvironment.Sample("pacs009_ncls.xml"), out isError));
             Assert.True(isError);
+            var noTxId = TestEnvironment.Sample("pacs009_ncls.xml").Replace("<TxId>TX0009N</TxId>", "");
+            Assert.Equal("Inward Item NOT PROVIDED Inserted", TestEnvironment.Parse(noTxId, out isError));
+            Assert.Equal("Cr/Dr Confirmation Not Found/ Duplicate", TestEnvironment.Parse(noTxId, out isError));
 
             var debit = TestEnvironment.Sample("pacs009_ncls.xml").Replace("TX0009N", "TX0009D").Replace("<BICFI>CBBKBDDH", "<BICFI>TMPBDDH").Replace("<BICFI>NWFCBDDH", "<BICFI>CBBKBDDH").Replace("<BICFI>TMPBDDH", "<BICFI>NWFCBDDH");
             TestEnvironment.Parse(debit, out isError);
@@ -135,6 +140,11 @@ namespace RtgsFileProcessor.Tests
 
             Assert.StartsWith("Item Not Found: Outward Return of NONE", TestEnvironment.Parse(TestEnvironment.Sample("pacs002.xml").Replace("OUT0001", "NONE"), out isError));
             Assert.True(isError);
+
+            TestEnvironment.InsertOutward("OUT0011");
+            var accepted = System.Text.RegularExpressions.Regex.Replace(TestEnvironment.Sample("pacs002.xml"), "<StsRsnInf>(.|\n)*</StsRsnInf>", "");
+            Assert.Equal("Outward Item OUT0011 Updated to Accepted :: ", TestEnvironment.Parse(accepted.Replace("RJCT", "ACCP").Replace("OUT0001", "OUT0011"), out isError));
+            Assert.Equal("n/a|n/a", Db("SELECT StatusCode || '|' || StatusReason FROM EdrOut WHERE TransactionId = 'OUT0011'"));
         }
 
         [Fact]
@@ -158,6 +168,9 @@ namespace RtgsFileProcessor.Tests
         {
             Assert.Equal("Balance Updated for: 0105BDT0001", ProcessCamt004.Process(TestEnvironment.Sample("camt004.xml")));
             Assert.Equal("123456.78|SETT", Db("SELECT Balance || '|' || BalanceType FROM BankAccount WHERE Number = '0105BDT0001'"));
+
+            Assert.Equal("Balance Updated for: 0105BDT0001", ProcessCamt004.Process(TestEnvironment.Sample("camt004.xml").Replace("><", ">\n<").Replace("123456.78", "99.50")));
+            Assert.Equal(99.50m, Db("SELECT Balance FROM BankAccount WHERE Number = '0105BDT0001'"));
         }
 
         [Fact]
@@ -188,6 +201,8 @@ namespace RtgsFileProcessor.Tests
             Assert.Equal("Settlement Report Inserted & Balance Updated for: 0105BDT0001\r\n", TestEnvironment.Parse(TestEnvironment.Sample("camt052.xml"), out isError));
             Assert.Equal("52|4321.00|1000.00|50.00|3400.00|3|1", Db("SELECT SeqNum || '|' || AmountCLBD || '|' || AmountOPBD || '|' || AmountRESV || '|' || CrAmount || '|' || CrCount || '|' || DrCount FROM BankAccountBalance052"));
             Assert.Equal(4321.00m, Db("SELECT Balance FROM BankAccount WHERE Number = '0105BDT0001'"));
+            TestEnvironment.Parse(TestEnvironment.Sample("camt052.xml").Replace("4321.00</Amt>\n            <CdtDbtInd>CRDT", "4321.00</Amt>\n            <CdtDbtInd>DBIT"), out isError);
+            Assert.Equal(-4321.00m, Db("SELECT Balance FROM BankAccount WHERE Number = '0105BDT0001'"));
 
             var unknown = TestEnvironment.Parse(TestEnvironment.Sample("camt052.xml").Replace("0105BDT0001", "0999BDT0001"), out isError);
             Assert.Equal("Balance Update Error for: 0999BDT0001 : Item Not Found: Account 0999BDT0001\r\n", unknown);
@@ -200,6 +215,10 @@ namespace RtgsFileProcessor.Tests
             Assert.Equal("Settlement Report Inserted for: 0105BDT0001\r\n", TestEnvironment.Parse(TestEnvironment.Sample("camt053.xml"), out isError));
             Assert.Equal("STMT1|1|5000.00|4900.00|4000.00|false|10.00", Db("SELECT StatementId || '|' || PageNo || '|' || AmountCLAV || '|' || AmountCLBD || '|' || AmountPRCD || '|' || TypePRCD || '|' || AmountRESV FROM BankAccountBalance"));
             Assert.Equal("TX0008 true PACS008,TX0053B false PACS009", Db("SELECT string_agg(TxId || ' ' || DrCr || ' ' || TxCode, ',' ORDER BY Id) FROM BankAccountEntry"));
+
+            var noDetails = System.Text.RegularExpressions.Regex.Replace(TestEnvironment.Sample("camt053.xml").Replace("STMT1", "STMT2"), "<NtryDtls>(.|\n)*?</NtryDtls>", "");
+            Assert.Equal("Settlement Report Inserted for: 0105BDT0001\r\n", TestEnvironment.Parse(noDetails, out isError));
+            Assert.Equal(2L, Db("SELECT count(*) FROM BankAccountEntry WHERE TxId = 'N/A'"));
         }
 
         [Fact]
@@ -235,8 +254,8 @@ namespace RtgsFileProcessor.Tests
             var sms = (string)Db("SELECT Receiver || '|' || Text FROM Sm");
             Assert.StartsWith("01711000011|Dear Sir/Madam, your VAT payment of BDT 2500 has been executed against your VAT BIN No: 000123456 E-Challan no: CH-2026-0001", sms);
 
-            Assert.Equal("Incoming Message Inserted", ProcessCamt998.Process(TestEnvironment.Sample("camt998.xml").Replace("OUT0007", "MSG0001")));
-            Assert.Equal("MSG0|MSG0001", Db("SELECT Code || '|' || Reference FROM IncomingMessage"));
+            Assert.Equal("Incoming Message Inserted", ProcessCamt998.Process(TestEnvironment.Sample("camt998.xml").Replace("OUT0007", "MSG0001").Replace(" today", "\ntoday")));
+            Assert.Equal("MSG0|MSG0001|CH-2026-0001\ntoday", Db("SELECT Code || '|' || Reference || '|' || substr(Text, 46) FROM IncomingMessage"));
         }
     }
 }

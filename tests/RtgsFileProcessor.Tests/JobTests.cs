@@ -91,6 +91,68 @@ namespace RtgsFileProcessor.Tests
         }
 
         [Fact]
+        public void StopAndStartBeforeTheWorkerPollsAgainKeepsOneWorker()
+        {
+            Click("buttonSigner");
+            Assert.True(TestEnvironment.WaitFor(() => Log("textBoxSignerLog").Contains("Parser Started")));
+            TestEnvironment.WaitFor(() => false, 1);
+            Click("buttonSigner");
+            Click("buttonSigner");
+            TestEnvironment.WaitFor(() => false, 2);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log("textBoxSignerLog"), "Parser Started"));
+            Assert.DoesNotContain("Parser Stopped", Log("textBoxSignerLog"));
+            Click("buttonSigner");
+            Assert.True(TestEnvironment.WaitFor(() => Log("textBoxSignerLog").Contains("Parser Stopped")));
+        }
+
+        [Fact]
+        public void ANonNumericMaxfileSettingIsLoggedAndTheJobsKeepTheirLog()
+        {
+            var fields = new[] { typeof(RtgsFileProcessor.Process.ParserProcess), typeof(RtgsFileProcessor.Process.DownloadProcess) }
+                .Select(a => a.GetField("maxStr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)).ToArray();
+            var values = fields.Select(a => a.GetValue(null)).ToArray();
+            try
+            {
+                foreach (var field in fields) field.SetValue(null, "abc");
+                Click("buttonSigner");
+                Assert.True(TestEnvironment.WaitFor(() => Log("textBoxSignerLog").Contains("ParserProcess: System.FormatException")));
+                Click("buttonDownloader");
+                Assert.True(TestEnvironment.WaitFor(() => Log("textBoxDownloadLog").Contains("Downloader Started")));
+                Click("buttonSigner");
+                Click("buttonDownloader");
+                Assert.True(TestEnvironment.WaitFor(() => Log("textBoxSignerLog").Contains("Parser Stopped") && Log("textBoxDownloadLog").Contains("Downloader Stopped")));
+            }
+            finally
+            {
+                for (var i = 0; i < fields.Length; i++) fields[i].SetValue(null, values[i]);
+            }
+        }
+
+        [Fact]
+        public void WithoutAMaxfileSettingFileProcessingReadsFiveFilesAPass()
+        {
+            var config = Path.Combine(Path.GetTempPath(), "rtgs-no-maxfile.config");
+            File.WriteAllLines(config, File.ReadAllLines(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Where(a => !a.Contains("\"maxfile\"")));
+            var domain = AppDomain.CreateDomain("NoMaxfile", null, new AppDomainSetup { ApplicationBase = TestEnvironment.Output, ConfigurationFile = config });
+            try
+            {
+                domain.DoCallBack(ReadMaxFile);
+                Assert.Equal(5, domain.GetData("maxFile"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void ReadMaxFile()
+        {
+            new RtgsFileProcessor.Process.ParserProcess();
+            AppDomain.CurrentDomain.SetData("maxFile", typeof(RtgsFileProcessor.Process.ParserProcess)
+                .GetField("maxFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
+        }
+
+        [Fact]
         public void DownloadFetchesNewFilesAndMovesServerCopiesAfterAFailedConnection()
         {
             var ftp = Path.Combine(Path.GetTempPath(), "rtgs-test-ftp");

@@ -85,6 +85,12 @@ namespace RtgsFileProcessor.Tests
             Assert.StartsWith("01711000011|Your A/C *********0011 is credited BDT 2500 on", (string)TestEnvironment.Scalar("SELECT Receiver || '|' || Text FROM Sm"));
             Assert.Contains("by RTGS return", (string)TestEnvironment.Scalar("SELECT Text FROM Sm"));
             Assert.Equal(mails + 1, MailsTo("alice@example.com"));
+
+            // A routing number of a known bank that has no branch row.
+            TestEnvironment.InsertOutward("OUT0012");
+            TestEnvironment.Execute("UPDATE EdrOut SET OtherBranch = '120279999' WHERE TransactionId = 'OUT0012'");
+            message = TestEnvironment.Parse(TestEnvironment.Sample("pacs004.xml").Replace("OUT0002", "OUT0012").Replace("RTR0004", "RTR0012"), out isError);
+            Assert.Contains(":: Inward Return RTR0012 Inserted for Outward Item OUT0012 with T24 Transaction:FT", message);
         }
 
         [Fact]
