@@ -131,8 +131,8 @@ namespace RtgsFileProcessor.Process
                     }
                     catch (Exception ex)
                     {
-                        // Any exception is logged and ends this pass, and the remaining files wait
-                        // for the next interval.
+                        // Any exception ends this pass, and the remaining files wait for the next
+                        // interval.
                         WriteLog("Downloader: " + serverFileName + " :: " + ex.FullExceptionMessage(), 1);
                         return;
                     }
