@@ -80,7 +80,7 @@ namespace Core.Mailer
                 AppendLine(body, "Date", data.InitiationDate.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture));
             AppendLine(body, "Amount", amount);
             AppendLine(body, "Receiver", data.TransactionReceiverName);
-            AppendLine(body, "Account", data.TransectionAccountNumber);
+            AppendLine(body, "Account", data.TransactionAccountNumber);
             // For an incoming credit the other bank is the sender's; otherwise it is the receiver's.
             AppendLine(body, type == MailingType.InwardCreditConfirm ? "Sender bank" : "Receiver bank",
                        string.IsNullOrEmpty(data.BranchName) ? data.BankName : data.BankName + ", " + data.BranchName);

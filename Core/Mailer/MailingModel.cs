@@ -11,7 +11,7 @@ namespace Core.Mailer
         public string BankName { get; set; }
         public string BranchName { get; set; }
         public string TransactionReceiverName { get; set; }
-        public string TransectionAccountNumber { get; set; }
+        public string TransactionAccountNumber { get; set; }
         public string TransactionReference { get; set; }
         public DateTime InitiationDate { get; set; }
         public decimal TransactionAmount { get; set; }
@@ -31,7 +31,7 @@ namespace Core.Mailer
             BankName = other.BankName;
             BranchName = other.BranchName;
             TransactionReceiverName = other.TransactionReceiverName;
-            TransectionAccountNumber = other.TransectionAccountNumber;
+            TransactionAccountNumber = other.TransactionAccountNumber;
             TransactionReference = other.TransactionReference;
             InitiationDate = other.InitiationDate;
             TransactionAmount = other.TransactionAmount;

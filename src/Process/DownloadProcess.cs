@@ -88,8 +88,8 @@ namespace RtgsFileProcessor.Process
         private void DownloadFiles()
         {
             string message;
-            var ftpHelper = DALUtilities.TestFtp(Path.Combine(ProcessConstants.Ip, ProcessConstants.InFtp),
-                                                  ProcessConstants.Name, ProcessConstants.Pass,
+            var ftpHelper = DALUtilities.TestFtp(Path.Combine(ProcessConstants.FtpIp, ProcessConstants.InFtp),
+                                                  ProcessConstants.FtpUser, ProcessConstants.FtpPass,
                                                   out message);
             // A connection failure is logged and the pass ends quietly, so the loop keeps polling.
             if (ftpHelper == null)
@@ -98,13 +98,13 @@ namespace RtgsFileProcessor.Process
             }
 
             string ext = ".xml";
-            List<string> lstFilesDir1 = ftpHelper.GetFileList("", ext);
+            List<string> serverFiles = ftpHelper.GetFileList("", ext);
 
-            if (lstFilesDir1 == null || lstFilesDir1.Count < 1) { return; }
+            if (serverFiles == null || serverFiles.Count < 1) { return; }
 
             string fileToCheck = "";
 
-            foreach (string file in lstFilesDir1)
+            foreach (string file in serverFiles)
             {
                 // The local path is the inbox folder plus the server file name, and that name is
                 // used both to skip and to save.

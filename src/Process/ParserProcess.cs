@@ -89,7 +89,7 @@ namespace RtgsFileProcessor.Process
         }
         private void ParseDocuments(string path)
         {
-            string fileAstr = "start";
+            string currentFile = "start";
             try
             {
                 // Take runs before Distinct, so at most maxFile paths are read per pass (default
@@ -122,7 +122,7 @@ namespace RtgsFileProcessor.Process
 
                     var parser = new XmlParser();
                     string message;
-                    fileAstr = fileName;
+                    currentFile = fileName;
                     string xmlText = File.ReadAllText(file);
 
                     // Some pacs.002 files arrive with the inner document entity-escaped;
@@ -219,7 +219,7 @@ namespace RtgsFileProcessor.Process
             }
             catch (Exception ex)
             {
-                WriteLog("ParserProcess::"+fileAstr + " :: " + ex.FullExceptionMessage(), 1);
+                WriteLog("ParserProcess::"+currentFile + " :: " + ex.FullExceptionMessage(), 1);
             }
         }
         /// <summary>

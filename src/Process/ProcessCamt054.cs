@@ -15,13 +15,13 @@ namespace RtgsFileProcessor.Process
     /// </summary>
     public class ProcessCamt054
     {
-        public static string Process(Core.i20022.camt05400104.Document doc2)
+        public static string Process(Core.i20022.camt05400104.Document doc)
         {
             string response = string.Empty;
-            if (doc2.BkToCstmrDbtCdtNtfctn.Ntfctn.Count() < 1) throw new Exception("Ntfctn not found");
-            var ntfctns = doc2.BkToCstmrDbtCdtNtfctn.Ntfctn.ToList();
+            if (doc.BkToCstmrDbtCdtNtfctn.Ntfctn.Count() < 1) throw new Exception("Ntfctn not found");
+            var ntfctns = doc.BkToCstmrDbtCdtNtfctn.Ntfctn.ToList();
             foreach (var item in ntfctns)
-                response += (response.Length > 0 ? " :: " : "") + PeocessNotification(item, doc2);
+                response += (response.Length > 0 ? " :: " : "") + ProcessNotification(item, doc);
 
             return response;
         }
@@ -29,7 +29,7 @@ namespace RtgsFileProcessor.Process
         /// Only the first entry, detail and transaction detail of each notification are read. Any
         /// exception becomes the returned text, so the caller sees a message rather than a failure.
         /// </summary>
-        private static string PeocessNotification(AccountNotification7 ntfctn, Core.i20022.camt05400104.Document doc2)
+        private static string ProcessNotification(AccountNotification7 ntfctn, Core.i20022.camt05400104.Document doc)
         {
             try
             {
@@ -68,7 +68,7 @@ namespace RtgsFileProcessor.Process
                                     BankName = otherBranch != null ? otherBranch.Bank.BankName : "",
                                     BranchName = otherBranch != null ? otherBranch.BranchName : "",
                                     TransactionReceiverName = parked.ReceiverName,
-                                    TransectionAccountNumber = parked.ReceiverAccount,
+                                    TransactionAccountNumber = parked.ReceiverAccount,
                                     TransactionReference = parked.CbsTxIdParking,
                                     InitiationDate = parked.CreationDate,
                                     TransactionAmount = parked.Amount,
@@ -154,7 +154,7 @@ namespace RtgsFileProcessor.Process
                                 // InvalidCastException, which is returned as text.
                                 inTranRepo.InsertNewDebitConfirmation(defBranch, ((GenericAccountIdentification1)ntfctn.Acct.Id.Item).Id,
                                                                 ((OrganisationIdentification8)trans.RltdPties.Cdtr.Id.Item).AnyBIC,
-                                                                doc2.BkToCstmrDbtCdtNtfctn.GrpHdr.MsgId,
+                                                                doc.BkToCstmrDbtCdtNtfctn.GrpHdr.MsgId,
                                                                 trans.Refs.TxId, trans.Refs.EndToEndId,
                                                                 trans.Refs.InstrId, trans.Amt.Value,
                                                                 trans.Amt.Ccy,
@@ -168,7 +168,7 @@ namespace RtgsFileProcessor.Process
                         {
                             inTranRepo.InsertNewDebitConfirmation(defBranch, ((GenericAccountIdentification1)ntfctn.Acct.Id.Item).Id,
                                                                 ((OrganisationIdentification8)trans.RltdPties.Cdtr.Id.Item).AnyBIC,
-                                                                doc2.BkToCstmrDbtCdtNtfctn.GrpHdr.MsgId,
+                                                                doc.BkToCstmrDbtCdtNtfctn.GrpHdr.MsgId,
                                                                 trans.Refs.TxId, trans.Refs.EndToEndId,
                                                                 trans.Refs.InstrId, trans.Amt.Value,
                                                                 trans.Amt.Ccy,
@@ -189,7 +189,7 @@ namespace RtgsFileProcessor.Process
                     if (itemCopy == null)
                     {
                         inTranRepo.InsertNewCreditConfirmation(defBranch, ((OrganisationIdentification8)trans.RltdPties.Dbtr.Id.Item).AnyBIC,
-                                                                doc2.BkToCstmrDbtCdtNtfctn.GrpHdr.MsgId,
+                                                                doc.BkToCstmrDbtCdtNtfctn.GrpHdr.MsgId,
                                                                 trans.Refs.TxId, trans.Refs.EndToEndId,
                                                                 trans.Refs.InstrId, trans.Amt.Value,
                                                                 trans.Amt.Ccy,

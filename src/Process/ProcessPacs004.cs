@@ -72,12 +72,12 @@ namespace RtgsFileProcessor.Process
             // Without T24 the return is only recorded; no posting and no e-mail happen.
             if (!ProcessConstants.CbsName.Equals("T24"))
                 return repo.Message;
-            var brachRepo = new BranchRepo {DB = repo.DB};
+            var branchRepo = new BranchRepo {DB = repo.DB};
             // The first three characters of the routing number are taken as the bank code, so
             // OtherBranch must hold at least three characters.
-            var b = brachRepo.GetAllBanks().FirstOrDefault(a => a.BankCode == child.OtherBranch.Substring(0, 3));
-            var ob = brachRepo.GetOtherBrachByRt(child.OtherBranch);
-            if (b == null)
+            var otherBank = branchRepo.GetAllBanks().FirstOrDefault(a => a.BankCode == child.OtherBranch.Substring(0, 3));
+            var otherBranch = branchRepo.GetOtherBranchByRt(child.OtherBranch);
+            if (otherBank == null)
                 return "Other Bank not found: " + child.OtherBranch.Substring(0, 3);
             var original = repo.GetEdrOutByTxId(orgnlId);
 
@@ -85,22 +85,22 @@ namespace RtgsFileProcessor.Process
             // Copies the stored sender and receiver e-mails from the original item onto the return
             // item.
             if (extraData != null)
-                repo.AddOrUpdateEroutExtraData(child.EdrOutId, extraData.SenderEmail, extraData.ReceiverEmail);
+                repo.AddOrUpdateEdrOutExtraData(child.EdrOutId, extraData.SenderEmail, extraData.ReceiverEmail);
             var inserted = false;
-            var transMessage = T24.ProcessInwardReturn(child, repo, reason, acRepository, b.ShortName, ob != null ? ob.BranchName : "", out inserted);
+            var transMessage = T24.ProcessInwardReturn(child, repo, reason, acRepository, otherBank.ShortName, otherBranch != null ? otherBranch.BranchName : "", out inserted);
             // The notice goes out only when T24 reports a posting and the original item exists,
             // because its fields fill the mail.
             if (inserted && original != null)
             {
 
-                var bank = brachRepo.GetBranchByRoutingNumber(original.OtherBranch);
+                var bank = branchRepo.GetBranchByRoutingNumber(original.OtherBranch);
                 var notice = new MailingModel
                 {
                     TransactionId = original.TransactionId,
                     BankName = bank != null ? bank.Bank.BankName : "",
                     BranchName = bank != null ? bank.BranchName : "",
                     TransactionReceiverName = original.ReceiverName,
-                    TransectionAccountNumber = original.ReceiverAccount,
+                    TransactionAccountNumber = original.ReceiverAccount,
                     TransactionReference = original.CbsTxIdParking,
                     InitiationDate = original.CreationDate,
                     TransactionAmount = original.Amount,

@@ -37,11 +37,11 @@ namespace RtgsFileProcessor.Process
 
                     var repo = new InwardTransRepo();
                     var branchRepository = new BranchRepo { DB = repo.DB };
-                    var defautBranch = branchRepository.GetDefaultBranch(ProcessConstants.OwnBankCode);
+                    var defaultBranch = branchRepository.GetDefaultBranch(ProcessConstants.OwnBankCode);
                     var accountRepository = new AccountRepository {DB = repo.DB};
                     var acRepository = accountRepository;
-                    var brachRepo = new BranchRepo { DB = repo.DB };
-                    var brRepo = brachRepo;
+                    var branchRepo = new BranchRepo { DB = repo.DB };
+                    var brRepo = branchRepo;
 
                     // A missing transaction id is replaced with a fixed placeholder, both here and
                     // in UpdateEdrIn, so the lookup key and the stored key match.
@@ -62,7 +62,7 @@ namespace RtgsFileProcessor.Process
                             narration= item.InstrForNxtAgt[0].InstrInf;
 
                     narration = Utility.RemoveSpecialChar(narration);
-                    var child = repo.UpdateEdrIn(defautBranch,
+                    var child = repo.UpdateEdrIn(defaultBranch,
                         item.DbtrAgt.FinInstnId.BICFI,
                         doc.FIToFICstmrCdtTrf.GrpHdr.MsgId,
                         item.PmtId.TxId ?? Constants.NotProvided,
@@ -99,13 +99,13 @@ namespace RtgsFileProcessor.Process
                     }
 
                     var inserted = false;
-                    message = message + T24.ProcessInward(child, repo, defautBranch, acRepository, brRepo, out inserted) + "\r\n";
+                    message = message + T24.ProcessInward(child, repo, defaultBranch, acRepository, brRepo, out inserted) + "\r\n";
 
                     // The receiver is mailed only after T24 confirms the posting; the address
                     // comes from the receiver's T24 account.
                     if (inserted)
                     {
-                        var bank = brachRepo.GetBranchByRoutingNumber(child.OtherRtNo);
+                        var bank = branchRepo.GetBranchByRoutingNumber(child.OtherRtNo);
 
                         var acc = T24.GetAccount(child.ReceiverAccount);
 
@@ -115,7 +115,7 @@ namespace RtgsFileProcessor.Process
                             BankName = bank != null ? bank.Bank.BankName : "",
                             BranchName = bank != null ? bank.BranchName : "",
                             TransactionReceiverName = child.ReceiverName,
-                            TransectionAccountNumber = child.ReceiverAccount,
+                            TransactionAccountNumber = child.ReceiverAccount,
                             TransactionReference = child.CbsTxId,
                             TransactionAmount = child.Amount,
                             TransactionCurrency = child.Currency,

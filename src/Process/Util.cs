@@ -14,7 +14,7 @@ namespace RtgsFileProcessor.Process
 
     public class Util
     {
-        public static void AddLog2(string where, Exception ex)
+        public static void AddLog(string where, Exception ex)
         {
             var now = DateTime.Now;
             // Appends to a per-day file relative to the current working directory, e.g.

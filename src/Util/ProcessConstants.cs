@@ -89,9 +89,9 @@ namespace RtgsFileProcessor.Util
         public static string InFtp = ConfigurationManager.AppSettings["InFtp"];
         public static string OutFtp = ConfigurationManager.AppSettings["OutFtp"];
         private static string FtpInfo = ConfigurationManager.AppSettings["FtpInfo"];
-        public static string Ip = FtpInfo.Split(';')[0];
-        public static string Name = FtpInfo.Split(';')[1];
-        public static string Pass = FtpInfo.Split(';')[2];
+        public static string FtpIp = FtpInfo.Split(';')[0];
+        public static string FtpUser = FtpInfo.Split(';')[1];
+        public static string FtpPass = FtpInfo.Split(';')[2];
         public static string InFtpComplete = ConfigurationManager.AppSettings["InFtpComplete"];
         public static string OutLocalComplete = ConfigurationManager.AppSettings["OutLocalComplete"];
         public static string ShowDownload = ConfigurationManager.AppSettings["ShowDownload"];

@@ -293,10 +293,10 @@ namespace RtgsFileProcessor.Util
                     throw new Exception($"T24 Branch ID not found for {itemIn.Currency}");
                 // Matches the bank by the first three characters of OtherBank. A value shorter
                 // than three characters throws and is handled as a failure.
-                var ob = branchRepo.GetAllBanks().FirstOrDefault(a => a.BankCode == itemIn.OtherBank.Substring(0, 3));
-                if (ob == null) throw new Exception($"Other Bank not found: {itemIn.OtherBank.Substring(0, 3)}");
-                var ob2 = branchRepo.GetOtherBrachByRt(itemIn.OtherRtNo);
-                if (ob2 == null) throw new Exception($"Other Branch not found: {itemIn.OtherRtNo}");
+                var otherBank = branchRepo.GetAllBanks().FirstOrDefault(a => a.BankCode == itemIn.OtherBank.Substring(0, 3));
+                if (otherBank == null) throw new Exception($"Other Bank not found: {itemIn.OtherBank.Substring(0, 3)}");
+                var otherBranch = branchRepo.GetOtherBranchByRt(itemIn.OtherRtNo);
+                if (otherBranch == null) throw new Exception($"Other Branch not found: {itemIn.OtherRtNo}");
                 // For example, settlement 2024-01-05 with TransactionId "ABC" gives "20240105ABC"
                 // when AddDateBeforeTxId is on.
                 var cbsTxId = ProcessConstants.AddDateBeforeTxId ? $"{itemIn.SettlementDate.ToString("yyyyMMdd")}{itemIn.TransactionId}" : itemIn.TransactionId;
@@ -313,9 +313,9 @@ namespace RtgsFileProcessor.Util
                     t24TxId: null,
                     traceNo: itemIn.TransactionId,
 
-                    bankname: ob.ShortName,
+                    bankname: otherBank.ShortName,
 
-                    otherBranch: ob2.BranchName,
+                    otherBranch: otherBranch.BranchName,
 
                     account: itemIn.SenderAccount,
                     name: itemIn.SenderName
@@ -337,9 +337,9 @@ namespace RtgsFileProcessor.Util
                     t24TxId: null,
                     traceNo: itemIn.TransactionId,
 
-                    bankname: ob.ShortName,
+                    bankname: otherBank.ShortName,
 
-                    otherBranch: ob2.BranchName,
+                    otherBranch: otherBranch.BranchName,
 
                     account: itemIn.SenderAccount,
                     name: itemIn.SenderName

@@ -76,7 +76,7 @@ namespace Core.DAL.Repo
         /// <summary>
         /// The other bank's branch of a routing number.
         /// </summary>
-        public Branch GetOtherBrachByRt(string routingNumber)
+        public Branch GetOtherBranchByRt(string routingNumber)
         {
             return GetBranchByRoutingNumber(routingNumber);
         }

@@ -113,7 +113,7 @@ namespace Core.DAL.Repo
             }
         }
 
-        public void AddOrUpdateEroutExtraData(long edrOutId, string senderEmail, string receiverEmail)
+        public void AddOrUpdateEdrOutExtraData(long edrOutId, string senderEmail, string receiverEmail)
         {
             try
             {
