@@ -47,11 +47,11 @@ namespace RtgsFileProcessor
             if (signerThread != null && !signerThread.Join(100)) return true;
             try
             {
-                Thread _thread = signerThread = new Thread(new ParserProcess(this).RunProcess);
+                signerThread = new Thread(new ParserProcess(this).RunProcess);
                 // Background threads do not keep the process alive, so closing the form ends any
                 // running job.
-                _thread.IsBackground = true;
-                _thread.Start();
+                signerThread.IsBackground = true;
+                signerThread.Start();
                 return true;
             }
             catch (Exception e)
@@ -73,9 +73,9 @@ namespace RtgsFileProcessor
             if (downloaderThread != null && !downloaderThread.Join(100)) return true;
             try
             {
-                Thread _thread = downloaderThread = new Thread(new DownloadProcess(this).RunProcess);
-                _thread.IsBackground = true;
-                _thread.Start();
+                downloaderThread = new Thread(new DownloadProcess(this).RunProcess);
+                downloaderThread.IsBackground = true;
+                downloaderThread.Start();
                 return true;
             }
             catch (Exception e)
@@ -97,9 +97,9 @@ namespace RtgsFileProcessor
             if (smsThread != null && !smsThread.Join(100)) return true;
             try
             {
-                Thread _thread = smsThread = new Thread(new SmsProcess(this).RunProcess);
-                _thread.IsBackground = true;
-                _thread.Start();
+                smsThread = new Thread(new SmsProcess(this).RunProcess);
+                smsThread.IsBackground = true;
+                smsThread.Start();
                 return true;
             }
             catch (Exception e)
@@ -121,9 +121,9 @@ namespace RtgsFileProcessor
             if (logParsingThread != null && !logParsingThread.Join(100)) return true;
             try
             {
-                Thread _thread = logParsingThread = new Thread(new StpLogParsingProcess(this).RunProcess);
-                _thread.IsBackground = true;
-                _thread.Start();
+                logParsingThread = new Thread(new StpLogParsingProcess(this).RunProcess);
+                logParsingThread.IsBackground = true;
+                logParsingThread.Start();
                 return true;
             }
             catch (Exception e)

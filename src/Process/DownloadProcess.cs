@@ -97,8 +97,7 @@ namespace RtgsFileProcessor.Process
                 WriteLog(message, 1); return;
             }
 
-            string ext = ".xml";
-            List<string> serverFiles = ftpHelper.GetFileList("", ext);
+            List<string> serverFiles = ftpHelper.GetFileList("", ".xml");
 
             if (serverFiles == null || serverFiles.Count < 1) { return; }
 
@@ -114,15 +113,13 @@ namespace RtgsFileProcessor.Process
                 // only moved to the completed folder.
                 if (!File.Exists(fileToCheck))
                 {
-                    var serverFileName = file;
-
                     try
                     {
-                        var fileDownloaded = ftpHelper.GetFile(serverFileName,
-                                                               ProcessConstants.InLocal + "\\" + serverFileName);
+                        var fileDownloaded = ftpHelper.GetFile(file,
+                                                               ProcessConstants.InLocal + "\\" + file);
                         if (fileDownloaded)
                         {
-                            var local = new FileInfo(ProcessConstants.InLocal + "\\" + serverFileName);
+                            var local = new FileInfo(ProcessConstants.InLocal + "\\" + file);
                             // The server copy is moved only after a successful download, so a
                             // failed transfer leaves it on the server for the next pass.
                             ftpHelper.MoveToBackup(local.Name, ProcessConstants.InFtpComplete);
@@ -133,7 +130,7 @@ namespace RtgsFileProcessor.Process
                     {
                         // Any exception ends this pass, and the remaining files wait for the next
                         // interval.
-                        WriteLog("Downloader: " + serverFileName + " :: " + ex.FullExceptionMessage(), 1);
+                        WriteLog("Downloader: " + file + " :: " + ex.FullExceptionMessage(), 1);
                         return;
                     }
                 }

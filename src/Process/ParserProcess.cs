@@ -317,7 +317,7 @@ namespace RtgsFileProcessor.Process
                     // The instruction id is the first three routing digits, then ddMMyy, then the
                     // sequence padded to seven digits, e.g. "123" + "050624" + "0000042".
                     var instrId = ownBank.RoutingNo.Substring(0, 3) + DateTime.Now.ToString("ddMMyy") + nextId.PadLeft(7, '0');
-                    var accNumber = accounts.FirstOrDefault(a => a.Currency == curr.ToString() && a.AcType == Constants.Settlement).Number;
+                    var accNumber = accounts.FirstOrDefault(a => a.Currency == curr && a.AcType == Constants.Settlement).Number;
                     var xml = XmlBuilderCamt060.GenerateXml(
                         instrId, curr, accNumber,
                         bbBank, ownBank, ProcessConstants.SignMessage ? Certificate : null
@@ -330,7 +330,7 @@ namespace RtgsFileProcessor.Process
 
                     var xmlFileName = "Camt060_" + curr + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".xml";
                     File.WriteAllText(Path.Combine(OutwardPath, xmlFileName), xml);
-                    WriteLog($"{"Camt060"}:: {xmlFileName}", 0);
+                    WriteLog($"Camt060:: {xmlFileName}", 0);
                 }
             }
             catch (Exception ex)

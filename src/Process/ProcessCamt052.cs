@@ -31,7 +31,7 @@ namespace RtgsFileProcessor.Process
                     // Only a GenericAccountIdentification1 id is read. Any other id form makes the
                     // cast throw, and the report is logged as an error.
                     acId = ((Core.i20022.camt05200104.GenericAccountIdentification1)(report.Acct.Id.Item)).Id;
-                    decimal eleSeq = (decimal)report.ElctrncSeqNb;
+                    decimal eleSeq = report.ElctrncSeqNb;
                     decimal? balCLAV = null;
                     decimal? balCLBD = null;
                     decimal? balFWAV = null;

@@ -56,7 +56,7 @@ namespace RtgsFileProcessor.Process
                             tranRepo.UpdateEdrOutStatusByTxId(txId, OutItemStatus.SuccessConfirmationReceived);
                             if (tranRepo.IsError) { throw new Exception(tranRepo.Message); }
                             var resp = tranRepo.Message;
-                            if (!parked.CategoryPurpose.Equals(((int)TransactionCodeRtgs.LVP).ToString("D").PadLeft(3, '0')))
+                            if (!parked.CategoryPurpose.Equals(TransactionCodeRtgs.LVP.ToString("D").PadLeft(3, '0')))
                             {
                                 var t24Acc = T24.GetAccount(parked.SenderAccount);
                                 var extraData = tranRepo.GetEdroutExtraItemById(parked.EdrOutId);

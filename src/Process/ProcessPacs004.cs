@@ -37,9 +37,8 @@ namespace RtgsFileProcessor.Process
             var branchRepository = new BranchRepo { DB = repo.DB };
             branchRepository.GetDefaultBranch(ProcessConstants.OwnBankCode);
             var appRepo = new ApplicationRepository { DB = repo.DB };
-            var reasons = appRepo.GetReturnReasonsByGroupList("ExternalReturnReason1Code");
-            var acRepo = new AccountRepository {DB = repo.DB};
-            var acRepository = acRepo;
+            var reasons = appRepo.GetReturnReasonsByGroupList(ProcessConstants.RB_RETURN_CODES);
+            var acRepository = new AccountRepository {DB = repo.DB};
 
             var reason = code;
             // Free text from the sender wins over the looked-up reason name; the bare code is kept

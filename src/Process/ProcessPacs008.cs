@@ -39,9 +39,7 @@ namespace RtgsFileProcessor.Process
                     var branchRepository = new BranchRepo { DB = repo.DB };
                     var defaultBranch = branchRepository.GetDefaultBranch(ProcessConstants.OwnBankCode);
                     var accountRepository = new AccountRepository {DB = repo.DB};
-                    var acRepository = accountRepository;
                     var branchRepo = new BranchRepo { DB = repo.DB };
-                    var brRepo = branchRepo;
 
                     // A missing transaction id is replaced with a fixed placeholder, both here and
                     // in UpdateEdrIn, so the lookup key and the stored key match.
@@ -99,7 +97,7 @@ namespace RtgsFileProcessor.Process
                     }
 
                     var inserted = false;
-                    message = message + T24.ProcessInward(child, repo, defaultBranch, acRepository, brRepo, out inserted) + "\r\n";
+                    message = message + T24.ProcessInward(child, repo, defaultBranch, accountRepository, branchRepo, out inserted) + "\r\n";
 
                     // The receiver is mailed only after T24 confirms the posting; the address
                     // comes from the receiver's T24 account.

@@ -61,15 +61,13 @@ namespace RtgsFileProcessor.Util
         /// </summary>
         public static string GetHoParkingAcc(string currency, string ownCbsId)
         {
-            var validAcc = T_HOParkingAcc;
-            var hoPark = validAcc.Split(new[] {','}).ToList().FirstOrDefault(a => a.EndsWith($":{currency}"));
+            var hoPark = T_HOParkingAcc.Split(new[] {','}).ToList().FirstOrDefault(a => a.EndsWith($":{currency}"));
             if (string.IsNullOrEmpty(hoPark))
             {
                 return null;
             }
 
-            var val = $"{hoPark.Replace($":{currency}", "")}";
-            return val;
+            return hoPark.Replace($":{currency}", "");
         }
 
         public static string OutwardPath = ConfigurationManager.AppSettings["OutwardPath"];
